@@ -160,6 +160,7 @@ public class MainMenu : MonoBehaviour {
 					var menu = UIManager.ShowDialog(UIManager.Instance.GameMenu) as GameMenuUI;
 					menu.SaveLoadEnabled = false;
 					menu.OnDone = () => {
+						enabled = true;
 					};
 				}
 			}

@@ -372,7 +372,7 @@ public class MapUI : MonoBehaviour {
 			if (m_currentPath != null) {
 				curPos = new Point(curPos.X, h - 1 - curPos.Y);
 				for (int i = 0; i < m_currentPath.Path.Count; i++) {
-					m_currentPath.Path[i] = new Point(m_currentPath.Path[i].X, h - m_currentPath.Path[i].Y);
+					m_currentPath.Path[i] = new Point(m_currentPath.Path[i].X, h - 1 - m_currentPath.Path[i].Y);
 				}
 			}
 			

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+// Carries the player's choices from the main menu into the game; kept across level loads
+public class FlowController : MonoBehaviour {
+	public static FlowController Instance;
+
+	public AudioClip ClickSound;
+
+	public bool LoadGame;
+	public int SaveSlot;
+	public bool AutoSave;
+
+	private void Awake() {
+		Instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public void PlayMusic(AudioClip clip) {
+		AudioSource source = GetComponent<AudioSource>();
+		source.clip = clip;
+		source.loop = true;
+		source.Play();
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MovingDoor : MonoBehaviour {
+	public bool IsOpen;
+}
