@@ -1,5 +1,5 @@
-// Plays the Unity player's part: builds the objects that the scenes hold (art is a blank placeholder),
-// reads input lines, runs a frame after each and prints what the GUI draws and the level when it changes.
+// Plays the Unity player's part: builds the scenes' objects (art is a blank placeholder), runs a frame
+// after each input line and prints what the GUI draws and the level when it changes.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -58,7 +58,6 @@ public static class Program {
 		Loaded();
 	}
 
-	// Builds the scene of a level that the game has just loaded
 	private static void Loaded() {
 		if (Application.loadedLevelName == s_level) {
 			return;

@@ -5,7 +5,6 @@ namespace AssemblyCSharp {
 		public List<Point> Path;
 	}
 
-	// The explored cells of one floor, in map cells, for finding ways between them
 	public class ExploredMap {
 		private DungeonGenerator.Map m_map;
 		private HashSet<Point> m_locations;

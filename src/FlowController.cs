@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Carries the player's choices from the main menu into the game; kept across level loads
 public class FlowController : MonoBehaviour {
 	public static FlowController Instance;
 

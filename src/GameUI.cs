@@ -107,7 +107,6 @@ public static class GameUI {
 		return new ButtonInfo { Text = text, Icon = icon };
 	}
 
-	// Unity's rich-text colour tag
 	public static string FormatColor(string text, Color c) {
 		return string.Format("<color=#{0:X2}{1:X2}{2:X2}{3:X2}>{4}</color>", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255), (int)(c.a * 255), text);
 	}

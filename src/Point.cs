@@ -1,4 +1,3 @@
-// A cell on the dungeon's grid
 public struct Point {
 	public int X;
 	public int Y;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.IO;
 using System.Xml.Serialization;
 
-// What a save file tells before it is loaded
 [XmlRoot("SaveGame")]
 public class SaveGameInfo {
 	public int Version;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-// Picks one of the scene's wizards and keeps the pick
 public class WizardSelectUI : UIDialog {
 	public string[] Wizards;
 	public string SelectedWizard;

@@ -201,7 +201,6 @@ namespace UnityEngine {
 		public static Color ambientLight;
 	}
 
-	// The stand-in renderer: each call prints one line.
 	public static class GUI {
 		public static Color color = Color.white;
 		public static int depth;

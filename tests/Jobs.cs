@@ -5,7 +5,6 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job runs through the example's scenes and input lines, as the player would.
 public partial class Jobs {
 	private string m_dir = Directory.CreateTempSubdirectory().FullName;
 
