@@ -128,14 +128,16 @@ public static class Program {
 			for (int x = 0; x < 5; x++) {
 				char c = rows[y][x];
 				Point p = new Point(x, y);
-				if (c != '#') {
-					map.Cells[p] = new DungeonGenerator.Cell();
+				if (c == '#') {
+					continue;
 				}
-				if (c != '#' && y < 3) {
+				map.Cells[p] = new DungeonGenerator.Cell();
+				if (y < 3) {
 					grid.Visit(new Point(x, 3 - y));
 				}
-				if ("EXM".IndexOf(c) >= 0) {
-					map.SpecialCells.Add(new DungeonGenerator.SpecialCell { Location = p, Type = (DungeonGenerator.SpecialCellType)"EX_M".IndexOf(c) });
+				int type = "EX_M".IndexOf(c);
+				if (type >= 0) {
+					map.SpecialCells.Add(new DungeonGenerator.SpecialCell { Location = p, Type = (DungeonGenerator.SpecialCellType)type });
 				}
 			}
 		}
