@@ -117,7 +117,7 @@ public class MainMenu : MonoBehaviour {
 				LastSaveAuto = PlayerPrefs.GetInt("LastSaveAuto") != 0;
 			}
 			
-			string savename = SaveLoadXml.GetSaveGameFile(LastSaveSlot);
+			string savename = LastSaveAuto ? SaveLoadXml.GetAutoSaveGameFile(LastSaveSlot) : SaveLoadXml.GetSaveGameFile(LastSaveSlot);
 			savename = System.IO.Path.Combine(SaveLoadXml.GetSaveFolder(), savename);
 			
 			if (!File.Exists(savename)) {
@@ -279,18 +279,18 @@ public class MainMenu : MonoBehaviour {
 				ShowButton(m_continueGame);
 				HideButton(m_continueGameSelected);
 			}
-			
-			if (LoadGameRect.Contains(GameUI.MousePosition)) {
-				ShowButton(m_loadGameSelected);
-				HideButton(m_loadGame);
-				if (GameUI.GetMouseButtonUp(0)) {
-					GameUI.Click();
-					Mode = UIMode.LoadGame;
-				}
-			} else {
-				ShowButton(m_loadGame);
-				HideButton(m_loadGameSelected);
+		}
+		
+		if (LoadGameRect.Contains(GameUI.MousePosition)) {
+			ShowButton(m_loadGameSelected);
+			HideButton(m_loadGame);
+			if (GameUI.GetMouseButtonUp(0)) {
+				GameUI.Click();
+				Mode = UIMode.LoadGame;
 			}
+		} else {
+			ShowButton(m_loadGame);
+			HideButton(m_loadGameSelected);
 		}
 
 		if (CreditsRect.Contains(GameUI.MousePosition)) {

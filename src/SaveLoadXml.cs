@@ -21,8 +21,12 @@ public static class SaveLoadXml {
 		return ReadInfo(GetSaveGameFile(slot));
 	}
 
+	public static string GetAutoSaveGameFile(int slot) {
+		return string.Format("autosave{0}.xml", slot);
+	}
+
 	public static SaveGameInfo GetAutoSaveGameInfo(int slot) {
-		return ReadInfo(string.Format("autosave{0}.xml", slot));
+		return ReadInfo(GetAutoSaveGameFile(slot));
 	}
 
 	public static int GetVersionFromInfo(SaveGameInfo info) {

@@ -33,8 +33,8 @@ public partial class Jobs {
 		File.WriteAllText(Path.Combine(m_dir, "Saves", file), $"<SaveGame><Version>{version}</Version><Description>Day {version}</Description></SaveGame>");
 	}
 
-	private void LastSave(int slot) {
-		File.WriteAllText(Path.Combine(m_dir, "prefs.txt"), "LastSaveSlot=" + slot);
+	private void LastSave(int slot, int auto = 0) {
+		File.WriteAllText(Path.Combine(m_dir, "prefs.txt"), $"LastSaveSlot={slot}\nLastSaveAuto={auto}");
 	}
 
 	[Fact]
@@ -47,9 +47,9 @@ public partial class Jobs {
 		Assert.Contains("[Settings] Game Settings", o);
 		Assert.Contains("Sprites mainmenu_new_selected loadgame credits", o);
 
-		// No previous game: the Load Game hit box does nothing
+		// No previous game: Load Game still lists the slots
 		o = Run("click 400 440", "wait 0.1", "wait 0.1");
-		Assert.DoesNotContain("Slot", o);
+		Assert.Contains("Slot 1: Empty", o);
 	}
 
 	[Fact]
@@ -120,6 +120,14 @@ public partial class Jobs {
 		Assert.Equal(2, FlowController.Instance.SaveSlot);
 		Assert.False(FlowController.Instance.AutoSave);
 		Assert.Contains("Level Game", o);
+
+		LastSave(2, 1);
+		Load("MainMenu");
+		Assert.DoesNotContain("continue", Run("mouse 0 0"));
+		Save("autosave2.xml", 17);
+		Load("MainMenu");
+		Run("click 400 490");
+		Assert.True(FlowController.Instance.AutoSave);
 	}
 
 	[Fact]
