@@ -118,7 +118,7 @@ public class MainMenu : MonoBehaviour {
 			}
 			
 			string savename = LastSaveAuto ? SaveLoadXml.GetAutoSaveGameFile(LastSaveSlot) : SaveLoadXml.GetSaveGameFile(LastSaveSlot);
-			savename = System.IO.Path.Combine(SaveLoadXml.GetSaveFolder(), savename);
+			savename = Path.Combine(SaveLoadXml.GetSaveFolder(), savename);
 			
 			if (!File.Exists(savename)) {
 				HasPreviousGame = false;
@@ -174,8 +174,7 @@ public class MainMenu : MonoBehaviour {
 
 		
 		if (!DebugHideText) {
-		    string v = GoogleAnalytics.Instance.AppVersion;
-			GameUI.Label(GameUI.Width - 4, 0, v, TextAlignment.Right);
+			GameUI.Label(GameUI.Width - 4, 0, GoogleAnalytics.Instance.AppVersion, TextAlignment.Right);
 			GameUI.Label(4, GameUI.Height - 12, "Copyright 2013 Example Studio");
 		}
 	}
@@ -190,7 +189,7 @@ public class MainMenu : MonoBehaviour {
 			FlowController.Instance.LoadGame = false;
 			FlowController.Instance.SaveSlot = slot;
 			
-			var createDlg = UIManager.ShowDialog(GameCreationDialog) as UIDialog;
+			var createDlg = UIManager.ShowDialog(GameCreationDialog);
 			createDlg.OnCancel = () => {
 				Mode = UIMode.Main;
 			};
