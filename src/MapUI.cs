@@ -186,7 +186,6 @@ public class MapUI : MonoBehaviour {
 							continue;
 						}
 						
-						Point p3 = gp;
 						DungeonGenerator.Direction dir = (DungeonGenerator.Direction)i;
 						
 						switch(dir) {
@@ -197,9 +196,9 @@ public class MapUI : MonoBehaviour {
 						}
 						
 						Point p4 = map.MoveTo (gp, DungeonGenerator.Map.GetOppositeDirection(dir));
-						if (sdp == p3 && p2 == p4) {
+						if (sdp == gp && p2 == p4) {
 							doors &= ~(1 << i);
-						} else if (p2 == p3 && sdp == p4) {
+						} else if (p2 == gp && sdp == p4) {
 							doors &= ~(1 << i);
 						}
 					}
@@ -207,7 +206,6 @@ public class MapUI : MonoBehaviour {
 			}
 			
 			walls &= ~doors;
-			walls &= 15;
 			walls &= flags;
 			
 			walls += (doors & flags) << 4;
@@ -245,7 +243,7 @@ public class MapUI : MonoBehaviour {
 				}
 			}
 			
-			if (index != -1 && m_grid.HasVisited(new Point(x0 * (w+1) + p2.X, y0 * (h+1) + (h-p2.Y-1)))) {
+			if (index != -1 && m_grid.HasVisited(gp)) {
 				DrawIcon(index, p2);
 			}			
 		}
@@ -416,7 +414,7 @@ public class MapUI : MonoBehaviour {
 				ret.Add(new UserAction { action = UserActions.Turn, rotation = -1 });
 				curDir = (GridDirection)(((int)curDir - 1 + 4) % 4);
 				if (curDir != gd) {
-					Debug.LogWarning (string.Format ("{0} != {1}", (object)curDir, (object)gd));
+					Debug.LogWarning (string.Format ("{0} != {1}", curDir, gd));
 				}
 			} else if (gd != curDir) {
 				ret.Add(new UserAction { action = UserActions.Turn, rotation = 1 });
